@@ -1,0 +1,10 @@
+namespace CopyTextFileToAS400
+{
+    using System.Windows;
+
+    /// <summary>
+    /// App
+    /// </summary>
+    public partial class App : System.Windows.Application {
+    }
+}
