@@ -1,6 +1,7 @@
 namespace CopyTextFileToAS400
 {
     using System;
+    using System.Configuration;
     using System.Data.Odbc;
     using System.Windows;
     using System.Windows.Controls;
@@ -17,8 +18,8 @@ namespace CopyTextFileToAS400
             try
             {
 
-                String SecConStr = "Dsn=Security;uid=USER_ID;pwd=PASSWORD;Force Translate=0;";
-                OdbcConnection SecurityCon = new OdbcConnection(SecConStr);
+                String SecConStr = ConfigurationManager.ConnectionStrings["Security"].ConnectionString;
+                using OdbcConnection SecurityCon = new OdbcConnection(SecConStr);
 
                 //batch command to clear the existing member in the program object
                 string cmd1 = "call qsys.qcmdexc ('clrpfm file(Tfrlib/QRPGLESRC) mbr(MONTHEND)', 0000000043.00000)";
@@ -34,7 +35,7 @@ namespace CopyTextFileToAS400
             }
             catch (Exception ex)
             {
-                throw new Exception("Error occured." + ex.Message);
+                MessageBox.Show("Error occured." + ex.Message);
             }
         }
 
@@ -42,8 +43,8 @@ namespace CopyTextFileToAS400
         {
             try
             {
-                String SecConStr = "Dsn=Security;uid=USER_ID;pwd=PASSWORD;Force Translate=0;";
-                OdbcConnection SecurityCon = new OdbcConnection(SecConStr);
+                String SecConStr = ConfigurationManager.ConnectionStrings["Security"].ConnectionString;
+                using OdbcConnection SecurityCon = new OdbcConnection(SecConStr);
                 //batch command to upload text to the program object
                 string cmd1 = string.Format("CPYFRMIMPF FROMSTMF(''{0}'') TOFILE(TFRLIB/xyz) MBROPT(*ADD) RCDDLM(*CRLF) FLDDLM(''{1}'') RPLNULLVAL(*FLDDFT) ", "/TESTING/inputxyz.txt", "%");
                 //00000000043.00000
@@ -66,8 +67,7 @@ namespace CopyTextFileToAS400
             }
             catch (Exception ex)
             {
-                // Only the message of the caught exception is carried into the new one.
-                throw new Exception("Error occured." + ex.Message);
+                MessageBox.Show("Error occured." + ex.Message);
             }
         }
     }
