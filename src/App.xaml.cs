@@ -5,6 +5,6 @@ namespace CopyTextFileToAS400
     /// <summary>
     /// App
     /// </summary>
-    public partial class App : System.Windows.Application {
+    public partial class App : Application {
     }
 }
